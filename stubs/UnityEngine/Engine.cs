@@ -1,0 +1,238 @@
+// A stand-in for the Unity engine: the frame loop, time, keys, scenes, saved settings, screen and log.
+// The host program calls Engine.RunFrame for each frame and builds scenes through Engine.sceneBuilder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		internal static readonly List<GameObject> objects = new List<GameObject>();
+		internal static readonly List<Component> components = new List<Component>();
+		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
+		static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+
+		/// <summary>Builds scene i; called by Application.LoadLevel at the end of the frame.</summary>
+		public static Action<int> sceneBuilder;
+		internal static int levelToLoad = -1;
+		public static bool quitRequested;
+
+		/// <summary>Forgets every object, key, timer and pending load: a fresh engine for the next run.</summary>
+		public static void Clear()
+		{
+			foreach (GameObject go in objects.ToList()) go.DestroyNow();
+			objects.Clear(); components.Clear(); destroyQueue.Clear(); touching.Clear();
+			Input.held.Clear(); Input.previous.Clear();
+			Time.time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
+			levelToLoad = -1; quitRequested = false;
+		}
+
+		/// <summary>Destroys the scene and builds scene i.</summary>
+		public static void LoadScene(int index)
+		{
+			foreach (GameObject go in objects.ToList())
+				if (go.transform.parent == null && !go.keepOnLoad) go.DestroyNow();
+			Prune();
+			Application.loadedLevel = index;
+			if (sceneBuilder != null) sceneBuilder(index);
+		}
+
+		static void Prune()
+		{
+			objects.RemoveAll(o => o.destroyed);
+			components.RemoveAll(c => c.destroyed);
+		}
+
+		/// <summary>One frame of dt seconds holding the given keys.</summary>
+		public static void RunFrame(float dt, IEnumerable<KeyCode> keys)
+		{
+			Input.previous = Input.held;
+			Input.held = new HashSet<KeyCode>(keys);
+			Time.frameCount++;
+			Time.deltaTime = dt * Time.timeScale;
+			Time.time += Time.deltaTime;
+			Time.realtimeSinceStartup += dt;
+
+			List<MonoBehaviour> fresh;
+			while ((fresh = Live().Where(b => !b.started && b.enabled).ToList()).Count > 0)
+				foreach (MonoBehaviour b in fresh)
+				{
+					b.started = true;
+					Call(b, "Start");
+				}
+
+			Triggers();
+			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && Alive(b)) Call(b, "Update");
+			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
+				foreach (Coroutine co in b.coroutines.ToList())
+					if (!b.destroyed && b.coroutines.Contains(co) && co.stepFrame != Time.frameCount && Time.time >= co.resumeAt && !co.Step())
+						b.coroutines.Remove(co);
+			foreach (MonoBehaviour b in Live()) if (b.enabled) Call(b, "OnGUI");
+
+			foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList())
+			{
+				destroyQueue.Remove(due);
+				due.Key.DestroyNow();
+			}
+			Prune();
+			if (levelToLoad >= 0)
+			{
+				int index = levelToLoad;
+				levelToLoad = -1;
+				LoadScene(index);
+			}
+		}
+
+		static bool Alive(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
+		static List<MonoBehaviour> Live() { return components.OfType<MonoBehaviour>().Where(Alive).ToList(); }
+
+		static void Call(MonoBehaviour b, string name, params object[] args)
+		{
+			var key = Tuple.Create(b.GetType(), name);
+			MethodInfo m;
+			if (!methods.TryGetValue(key, out m))
+				methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (m == null) return;
+			try { m.Invoke(b, args); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+		}
+
+		/// <summary>Sends OnTriggerEnter2D to both objects when two enabled 2D colliders begin to overlap.</summary>
+		static void Triggers()
+		{
+			var colliders = components.OfType<Collider2D>().Where(c => c.enabled && Alive(c)).ToList();
+			var listeners = colliders.Where(c => c.gameObject.components.OfType<MonoBehaviour>().Any(b => HasTrigger(b))).ToList();
+			var now = new HashSet<Tuple<Collider2D, Collider2D>>();
+			var bounds = colliders.ToDictionary(c => c, c => c.Bounds());
+			foreach (Collider2D a in listeners)
+				foreach (Collider2D b in colliders)
+				{
+					if (a == b || a.gameObject == b.gameObject) continue;
+					var pair = a.GetHashCode() < b.GetHashCode() ? Tuple.Create(a, b) : Tuple.Create(b, a);
+					if (now.Contains(pair) || !Collider2D.Overlap(a, bounds[a], b, bounds[b])) continue;
+					now.Add(pair);
+				}
+			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
+			{
+				foreach (MonoBehaviour m in pair.Item1.gameObject.components.OfType<MonoBehaviour>().ToList())
+					if (Alive(pair.Item1) && Alive(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item2);
+				foreach (MonoBehaviour m in pair.Item2.gameObject.components.OfType<MonoBehaviour>().ToList())
+					if (Alive(pair.Item1) && Alive(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item1);
+			}
+			touching = now;
+		}
+
+		static bool HasTrigger(MonoBehaviour b)
+		{
+			return b.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+		}
+	}
+
+	public static class Time
+	{
+		public static float deltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float timeScale = 1f;
+		public static float realtimeSinceStartup { get; internal set; }
+		public static int frameCount { get; internal set; }
+	}
+
+	public enum KeyCode { None, Space, Return, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, M, F, G, Z, X }
+
+	public static class Input
+	{
+		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
+		static Dictionary<string, KeyCode> buttons;
+
+		public static bool GetKey(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !previous.Contains(key); }
+
+		/// <summary>Virtual buttons, read from ProjectSettings/InputManager.txt ("Name = KeyCode" a line).</summary>
+		static KeyCode Button(string name)
+		{
+			if (buttons == null)
+				buttons = Settings.Read("InputManager.txt").Select(l => l.Split('=')).ToDictionary(p => p[0].Trim(), p => (KeyCode)Enum.Parse(typeof(KeyCode), p[1].Trim()));
+			return buttons[name];
+		}
+		public static bool GetButton(string name) { return GetKey(Button(name)); }
+		public static bool GetButtonDown(string name) { return GetKeyDown(Button(name)); }
+	}
+
+	static class Settings
+	{
+		/// <summary>The non-empty lines of a file in ProjectSettings/ beside the built program.</summary>
+		internal static string[] Read(string file)
+		{
+			return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", file)).Where(l => l.Trim().Length > 0).ToArray();
+		}
+	}
+
+	public static class Application
+	{
+		public static int loadedLevel { get; internal set; }
+		public static int targetFrameRate;
+		public static void LoadLevel(int index) { Engine.levelToLoad = index; }
+		public static void Quit() { Engine.quitRequested = true; }
+
+		/// <summary>No renderer here: writes a blank 1x1 PNG placeholder.</summary>
+		public static void CaptureScreenshot(string filename)
+		{
+			string dir = Path.GetDirectoryName(Path.GetFullPath(filename));
+			Directory.CreateDirectory(dir);
+			File.WriteAllBytes(filename, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+		}
+	}
+
+	/// <summary>Saved settings, kept as "key=value" lines in a plain file.</summary>
+	public static class PlayerPrefs
+	{
+		public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PlayerPrefs.txt");
+
+		static Dictionary<string, int> Load()
+		{
+			if (!File.Exists(path)) return new Dictionary<string, int>();
+			return File.ReadAllLines(path).Select(l => l.Split('=')).Where(p => p.Length == 2).ToDictionary(p => p[0], p => int.Parse(p[1]));
+		}
+
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue)
+		{
+			int value;
+			return Load().TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			var all = Load();
+			all[key] = value;
+			File.WriteAllLines(path, all.Select(p => p.Key + "=" + p.Value));
+		}
+
+		public static void DeleteAll() { File.Delete(path); }
+	}
+
+	/// <summary>Quality levels named in ProjectSettings/QualitySettings.txt, one a line.</summary>
+	public static class QualitySettings
+	{
+		static int level;
+		public static string[] names { get { return Settings.Read("QualitySettings.txt"); } }
+		public static void SetQualityLevel(int index) { level = Math.Max(0, Math.Min(index, names.Length - 1)); }
+		public static int GetQualityLevel() { return level; }
+	}
+
+	public static class Screen
+	{
+		public static bool fullScreen, showCursor = true;
+		public static int width = 1024, height = 768;
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		internal static void LogException(Exception e) { Console.WriteLine(e); }
+	}
+}
