@@ -238,7 +238,7 @@ public static class Scenes
 		shared["boss"] = boss;
 		shared["bossWarning"] = warning;
 		shared["levelDesc"] = Fading("levelDesc", 0.6f, "Stage " + index, false);
-		shared["controlsText"] = Fading("controlsText", 0.4f, "Arrows: Move  Z: Shoot  X: Shield  Shift: Focus  Esc: Pause", false);
+		if (index == 1) shared["controlsText"] = Fading("controlsText", 0.4f, "Arrows: Move  Z: Shoot  X: Shield  Shift: Focus  Esc: Pause", false);
 		shared["scoreText"] = Fading("stageScore", 0.5f, "", true);
 		shared["timerText"] = Text("timerText", 0.5f, 0.95f);
 		foreach (string bar in new[] { "bossHealth", "bossHealthBackground", "bossHealthOverlay" }) shared[bar] = Picture(bar, 0, false);

@@ -888,6 +888,7 @@ public class level_extra : MonoBehaviour {
 					// instantiated. Stopping the coroutine first keeps two copies of the bar fade
 					// from running at once.
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0,6,0);
 					StopCoroutine("BossHealthBarStartup");
 					StartCoroutine("BossHealthBarStartup");

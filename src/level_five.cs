@@ -390,6 +390,7 @@ public class level_five : MonoBehaviour {
 					// The boss is activated before it is placed, and the health bar fade starts at
 					// the same moment.
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0.0f, 6.0f, 0.0f);
 					
 					// Stopping by name first means at most one copy of the fade runs.

@@ -253,6 +253,7 @@ public class level_four : MonoBehaviour {
 				// running.
 				if(timer <= 0.0f) {
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0.0f, 6.0f, 0.0f);
 					
 					StopCoroutine("BossHealthBarStartup");

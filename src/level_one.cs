@@ -176,6 +176,7 @@ public class level_one : MonoBehaviour {
 				if(timer <= 0f) {
 					//BOSS
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0f, 6f, 0f);
 					// Stopping first keeps a second run of the bar fade from overlapping the
 					// first.

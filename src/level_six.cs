@@ -171,6 +171,7 @@ public class level_six : MonoBehaviour {
 				if(timer <= 0f) {
 					//BOSS
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0f, 6f, 0f);
 					StopCoroutine("BossHealthBarStartup");
 					StartCoroutine("BossHealthBarStartup");

@@ -35,7 +35,7 @@ public class level_switcher : MonoBehaviour {
 		timeScale = 1f;
 		
 		// The volume is stored as 0 to 100: a stored 80 gives 0.8.
-		volume_level = PlayerPrefs.GetInt ("Volume Level");
+		volume_level = PlayerPrefs.GetInt ("Volume Level", 100);
 		AudioListener.volume = (volume_level/100f);
 		
 		Application.targetFrameRate = 60;
@@ -58,7 +58,7 @@ public class level_switcher : MonoBehaviour {
 			if(muted == true) {
 				AudioListener.volume = 0f;
 			} else {
-				volume_level = PlayerPrefs.GetInt ("Volume Level");
+				volume_level = PlayerPrefs.GetInt ("Volume Level", 100);
 				AudioListener.volume = (volume_level/100f);
 			}
 		}
@@ -139,7 +139,7 @@ public class level_switcher : MonoBehaviour {
 				// Raises volume 0.8 per second back up to the stored level; muting holds it at
 				// zero.
 				if(!muted) {
-					volume_level = PlayerPrefs.GetInt ("Volume Level");
+					volume_level = PlayerPrefs.GetInt ("Volume Level", 100);
 					if(AudioListener.volume < (volume_level/100f)) {
 						AudioListener.volume += 0.8f * Time.deltaTime;
 					}

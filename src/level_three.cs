@@ -264,6 +264,7 @@ public class level_three : MonoBehaviour {
 			case 10:
 				if(timer <= 0.0f) {
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0.0f, 6.0f, 0.0f);
 					
 					// The bar coroutine is stopped before starting, so a second start never runs

@@ -193,6 +193,7 @@ public class level_two : MonoBehaviour {
 			case 8:
 				if(timer <= 0.0f) {
 					boss.SetActive(true);
+					bossWarning.GetComponent<boss_warning>().PlayWarning();
 					boss.transform.position = new Vector3(0.0f, 6.0f, 0.0f);
 					
 					StopCoroutine("BossHealthBarStartup");

@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static Action<int> sceneBuilder;
 		internal static int levelToLoad = -1;
 		public static bool quitRequested;
+		/// <summary>What the scripts threw; the frame goes on, as in the engine, and the error is printed.</summary>
+		public static readonly List<Exception> errors = new List<Exception>();
 
 		/// <summary>Forgets every object, key, timer and pending load: a fresh engine for the next run.</summary>
 		public static void Clear()
@@ -28,7 +30,7 @@ namespace UnityEngine
 			objects.Clear(); components.Clear(); destroyQueue.Clear(); touching.Clear();
 			Input.held.Clear(); Input.previous.Clear();
 			Time.time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
-			levelToLoad = -1; quitRequested = false;
+			levelToLoad = -1; quitRequested = false; errors.Clear();
 		}
 
 		/// <summary>Destroys the scene and builds scene i.</summary>
@@ -98,7 +100,7 @@ namespace UnityEngine
 				methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null) return;
 			try { m.Invoke(b, args); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (TargetInvocationException e) { errors.Add(e.InnerException); Debug.Log(e.InnerException); }
 		}
 
 		/// <summary>Sends OnTriggerEnter2D to both objects when two enabled 2D colliders begin to overlap.</summary>
@@ -233,6 +235,5 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		internal static void LogException(Exception e) { Console.WriteLine(e); }
 	}
 }

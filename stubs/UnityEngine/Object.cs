@@ -284,7 +284,8 @@ namespace UnityEngine
 		internal bool Step()
 		{
 			stepFrame = Time.frameCount;
-			if (!routine.MoveNext()) return false;
+			try { if (!routine.MoveNext()) return false; }
+			catch (Exception e) { Engine.errors.Add(e); Debug.Log(e); return false; }
 			WaitForSeconds wait = routine.Current as WaitForSeconds;
 			resumeAt = wait == null ? 0f : Time.time + wait.seconds;
 			return true;
