@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -15,6 +16,8 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		int scene = args.Length > 0 ? int.Parse(args[0]) : 0;
+		// The G key saves screenshots to the Desktop folder, which a desktop machine has.
+		Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Desktop"));
 		Scenes.Start(scene);
 		Engine.sceneBuilder = index =>
 		{

@@ -19,6 +19,7 @@ namespace UnityEngine
 		/// <summary>Builds scene i; called by Application.LoadLevel at the end of the frame.</summary>
 		public static Action<int> sceneBuilder;
 		internal static int levelToLoad = -1;
+		internal static bool screenChange;
 		public static bool quitRequested;
 		/// <summary>What the scripts threw; the frame goes on, as in the engine, and the error is printed.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
@@ -31,6 +32,7 @@ namespace UnityEngine
 			Input.held.Clear(); Input.previous.Clear();
 			Time.time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
 			levelToLoad = -1; quitRequested = false; errors.Clear();
+			Screen.Apply();
 		}
 
 		/// <summary>Destroys the scene and builds scene i.</summary>
@@ -81,6 +83,8 @@ namespace UnityEngine
 				due.Key.DestroyNow();
 			}
 			Prune();
+			if (screenChange) Screen.Apply();
+			screenChange = false;
 			if (levelToLoad >= 0)
 			{
 				int index = levelToLoad;
@@ -228,7 +232,15 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static bool fullScreen, showCursor = true;
+		static bool full, fullAsked;
+		/// <summary>A change takes effect at the end of the frame, as a window mode switch does.</summary>
+		public static bool fullScreen
+		{
+			get { return full; }
+			set { fullAsked = value; Engine.screenChange = true; }
+		}
+		internal static void Apply() { full = fullAsked; }
+		public static bool showCursor = true;
 		public static int width = 1024, height = 768;
 	}
 
