@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StageTests : GameTest
+{
+	static bool Shown(string name, string text) { return All<GUIText>().Any(t => t.gameObject.name == name && t.text.Contains(text)); }
+
+	/// <summary>
+	/// Plays a stage from its scene: Space starts the timer at `seconds`, the waves bring each
+	/// kind of ship, at 0 the boss comes with the warning, its dialogue goes on with Space and
+	/// Return, the health bar shows; once the boss is down to 1 health and shot, the score shows
+	/// and Space loads `next`.
+	/// </summary>
+	static void Play(int scene, int seconds, int next, params Type[] kinds) { Play(scene, seconds, next, 10, kinds); }
+
+	static void Play(int scene, int seconds, int next, int continues, params Type[] kinds)
+	{
+		Scenes.Start(scene);
+		Run(1);
+		Player.SetContinue(continues);
+		Press(KeyCode.Space);
+		Assert.Equal(seconds.ToString(), Text("timerText").text);
+		MonoBehaviour level = Tagged("GameLogic").GetComponents<MonoBehaviour>()[0];
+		GameObject boss = (GameObject)level.GetType().GetField("boss").GetValue(level);
+		var seen = new HashSet<Type>();
+		for (int frame = 0; frame < seconds * 60 + 60 && !boss.activeSelf; frame++)
+		{
+			Run(1, KeyCode.Z);
+			Player.SetHealth(10);
+			if (frame % 30 == 0) foreach (Type kind in kinds) if (All<MonoBehaviour>().Any(m => m.GetType() == kind)) seen.Add(kind);
+		}
+		Run(1, KeyCode.Z);
+		Assert.Equal("Boss " + scene, boss.name);
+		Assert.Equal(kinds, kinds.Where(seen.Contains));
+		Assert.Equal("0", Text("timerText").text);
+		Assert.True(Shown("warningText", "INCOMING ENEMY!"));
+		string first = Text("dialogueText").text;
+		Assert.NotEqual("", first);
+		for (int i = 0; i < 10; i++)
+		{
+			Run(60, KeyCode.Z);
+			Run(1, KeyCode.Z, i % 2 == 0 ? KeyCode.Space : KeyCode.Return);
+			Run(59, KeyCode.Z);
+			if (i == 0) Assert.NotEqual(first, Text("dialogueText").text);
+		}
+		Assert.True(All<GUITexture>().First(t => t.gameObject.name == "bossHealth").enabled);
+		MonoBehaviour script = boss.GetComponents<MonoBehaviour>()[0];
+		script.GetType().GetMethod("SetHealth").Invoke(script, new object[] { 1 });
+		RunUntil(() => Shown("stageScore", "\n\n\nPress SPACE to\nContinue!"), 9000, KeyCode.Z);
+		Assert.StartsWith("Score:\n" + Player.GetScore(), Text("stageScore").text);
+		Run(2);
+		Press(KeyCode.Space);
+		RunUntil(() => Application.loadedLevel == next, 70);
+	}
+
+	[Fact]
+	public void StageOne() { Play(1, 60, 2, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three)); }
+
+	[Fact]
+	public void StageTwo() { Play(2, 45, 3, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three), typeof(enemy_ship_four)); }
+
+	[Fact]
+	public void StageThree() { Play(3, 60, 4, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three), typeof(enemy_ship_four), typeof(enemy_ship_five)); }
+
+	[Fact]
+	public void StageFour() { Play(4, 45, 5, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three), typeof(enemy_ship_four), typeof(enemy_ship_six)); }
+
+	[Fact]
+	public void StageFive() { Play(5, 120, 6, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three), typeof(enemy_ship_four), typeof(enemy_ship_five), typeof(enemy_ship_seven)); }
+
+	[Fact]
+	public void StageSixSetsBeatWithoutDyingWithThreeContinuesLeft()
+	{
+		Play(6, 30, 8, 10, typeof(enemy_ship_five), typeof(enemy_ship_six), typeof(enemy_ship_seven));
+		Assert.Equal(1, PlayerPrefs.GetInt("Beat Without Dying"));
+	}
+
+	[Fact]
+	public void StageSixWithTwoContinuesLeftUnlocksNothing()
+	{
+		Play(6, 30, 8, 2);
+		Assert.Equal(0, PlayerPrefs.GetInt("Beat Without Dying"));
+	}
+
+	[Fact]
+	public void ExtraStageSetsBeatExtra()
+	{
+		Play(7, 300, 8, typeof(enemy_ship_one), typeof(enemy_ship_two), typeof(enemy_ship_three), typeof(enemy_ship_four), typeof(enemy_ship_five), typeof(enemy_ship_six), typeof(enemy_ship_seven), typeof(enemy_ship_eight));
+		Assert.Equal(1, PlayerPrefs.GetInt("Beat Extra"));
+	}
+}
