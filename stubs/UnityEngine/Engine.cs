@@ -125,12 +125,15 @@ namespace UnityEngine
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
 			{
 				foreach (MonoBehaviour m in pair.Item1.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Alive(pair.Item1) && Alive(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item2);
+					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item2);
 				foreach (MonoBehaviour m in pair.Item2.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Alive(pair.Item1) && Alive(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item1);
+					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item1);
 			}
 			touching = now;
 		}
+
+		/// <summary>A collider that a callback earlier in the frame disabled or deactivated touches nothing more.</summary>
+		static bool Touchable(Collider2D c) { return c.enabled && Alive(c); }
 
 		static bool HasTrigger(MonoBehaviour b)
 		{
