@@ -188,9 +188,9 @@ public static class Scenes
 		cube.transform.localPosition = new Vector3(0, 0, 0);
 		cube.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
 		p.bulletObject = Bullet("Player Bullet", "PlayerBullet", true);
-		p.scoreText = Text("scoreText", 0.9f, 0.9f);
-		p.highScoreText = Text("highScoreText", 0.9f, 0.8f);
-		p.continueText = Fading("continueText", 0.5f, "", false);
+		p.scoreText = Text("score", 0.9f, 0.9f);
+		p.highScoreText = Text("highScore", 0.9f, 0.8f);
+		p.continueText = Fading("continues", 0.5f, "", false);
 		p.continueText.GetComponent<fade_guitext_in>().enabled = true;
 		shared["player"] = go;
 		return go;

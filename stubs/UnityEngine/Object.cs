@@ -217,6 +217,8 @@ namespace UnityEngine
 			localScale = pose.localScale;
 		}
 
+		public int childCount { get { return children.Count; } }
+
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Quaternion localRotation
