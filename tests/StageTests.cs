@@ -39,13 +39,8 @@ public class StageTests : GameTest
 		Assert.True(Shown("warningText", "INCOMING ENEMY!"));
 		string first = Text("dialogueText").text;
 		Assert.NotEqual("", first);
-		for (int i = 0; i < 10; i++)
-		{
-			Run(60, KeyCode.Z);
-			Run(1, KeyCode.Z, i % 2 == 0 ? KeyCode.Space : KeyCode.Return);
-			Run(59, KeyCode.Z);
-			if (i == 0) Assert.NotEqual(first, Text("dialogueText").text);
-		}
+		TalkThrough();
+		Assert.NotEqual(first, Text("dialogueText").text);
 		Assert.True(All<GUITexture>().First(t => t.gameObject.name == "bossHealth").enabled);
 		MonoBehaviour script = boss.GetComponents<MonoBehaviour>()[0];
 		script.GetType().GetMethod("SetHealth").Invoke(script, new object[] { 1 });
@@ -54,6 +49,34 @@ public class StageTests : GameTest
 		Run(2);
 		Press(KeyCode.Space);
 		RunUntil(() => Application.loadedLevel == next, 70);
+	}
+
+	/// <summary>Goes on through a boss's dialogue with Space and Return, shooting.</summary>
+	static void TalkThrough()
+	{
+		for (int i = 0; i < 10; i++)
+		{
+			Run(60, KeyCode.Z);
+			Run(1, KeyCode.Z, i % 2 == 0 ? KeyCode.Space : KeyCode.Return);
+			Run(59, KeyCode.Z);
+		}
+	}
+
+	[Fact]
+	public void BossSixWithHealthFromFullPowerFreezesThePlayerForItsLastAttackAndLetsItGo()
+	{
+		Scenes.Start(6);
+		Run(1);
+		boss_six boss = Tagged("GameLogic").GetComponent<level_six>().boss.GetComponent<boss_six>();
+		boss.gameObject.SetActive(true);
+		Run(1);
+		TalkThrough();
+		boss.SetHealth(900);
+		RunUntil(() => Player.GetFreezeMovement(), 600, KeyCode.Z);
+		Assert.Equal(Vector3.zero, Player.transform.position);
+		Run(30, KeyCode.LeftArrow);
+		Assert.Equal(Vector3.zero, Player.transform.position);
+		RunUntil(() => !Player.GetFreezeMovement(), 600);
 	}
 
 	[Fact]
