@@ -11,10 +11,17 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly List<Component> components = new List<Component>();
+		static readonly Dictionary<string, List<GameObject>> tagged = new Dictionary<string, List<GameObject>>();
+		internal static int created;
+		internal static readonly Dictionary<Type, List<Component>> components = new Dictionary<Type, List<Component>>();
+		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), running = new List<MonoBehaviour>();
+		/// <summary>Counts new components and activations, so Start runs again for what a Start made.</summary>
+		internal static int changes;
+		internal static readonly List<Collider2D> colliders = new List<Collider2D>();
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
-		static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+		static readonly Dictionary<Type, MethodInfo[]> methods = new Dictionary<Type, MethodInfo[]>();
+		const int Start = 0, Update = 1, OnGUI = 2, OnTriggerEnter2D = 3;
 
 		/// <summary>Builds scene i; called by Application.LoadLevel at the end of the frame.</summary>
 		public static Action<int> sceneBuilder;
@@ -28,7 +35,7 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			foreach (GameObject go in objects.ToList()) go.DestroyNow();
-			objects.Clear(); components.Clear(); destroyQueue.Clear(); touching.Clear();
+			objects.Clear(); tagged.Clear(); components.Clear(); behaviours.Clear(); running.Clear(); colliders.Clear(); destroyQueue.Clear(); touching.Clear();
 			Input.held.Clear(); Input.previous.Clear();
 			Time.time = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1; Time.frameCount = 0;
 			levelToLoad = -1; quitRequested = false; errors.Clear();
@@ -48,7 +55,42 @@ namespace UnityEngine
 		static void Prune()
 		{
 			objects.RemoveAll(o => o.destroyed);
-			components.RemoveAll(c => c.destroyed);
+			foreach (List<GameObject> list in tagged.Values) list.RemoveAll(o => o.destroyed);
+			foreach (List<Component> list in components.Values) list.RemoveAll(c => c.destroyed);
+			behaviours.RemoveAll(c => c.destroyed);
+			colliders.RemoveAll(c => c.destroyed);
+		}
+
+		/// <summary>The objects with that tag, in creation order.</summary>
+		internal static List<GameObject> Tagged(string tag)
+		{
+			List<GameObject> list;
+			if (!tagged.TryGetValue(tag, out list)) tagged[tag] = list = new List<GameObject>();
+			return list;
+		}
+
+		internal static void Retag(GameObject go, string from, string to)
+		{
+			if (from != null) Tagged(from).Remove(go);
+			List<GameObject> list = Tagged(to);
+			int at = list.Count;
+			while (at > 0 && list[at - 1].id > go.id) at--;
+			list.Insert(at, go);
+		}
+
+		internal static void Add(Component c)
+		{
+			changes++;
+			List<Component> list;
+			if (!components.TryGetValue(c.GetType(), out list)) components[c.GetType()] = list = new List<Component>();
+			list.Add(c);
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null)
+			{
+				b.hooks = Hooks(b.GetType());
+				behaviours.Add(b);
+			}
+			if (c is Collider2D) colliders.Add((Collider2D)c);
 		}
 
 		/// <summary>One frame of dt seconds holding the given keys.</summary>
@@ -61,28 +103,39 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
 
-			List<MonoBehaviour> fresh;
-			while ((fresh = Live().Where(b => !b.started && b.enabled).ToList()).Count > 0)
-				foreach (MonoBehaviour b in fresh)
-				{
-					b.started = true;
-					Call(b, "Start");
-				}
+			List<MonoBehaviour> live = null;
+			for (int stamp = -1; stamp != changes; )
+			{
+				stamp = changes;
+				live = behaviours.Where(Alive).ToList();
+				foreach (MonoBehaviour b in live)
+					if (!b.started && b.enabled && Alive(b))
+					{
+						b.started = true;
+						Call(b, Start);
+					}
+			}
 
 			Triggers();
-			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && Alive(b)) Call(b, "Update");
-			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
+			foreach (MonoBehaviour b in live) if (b.started && b.enabled && b.hooks[Update] != null && Alive(b)) Call(b, Update);
+			foreach (MonoBehaviour b in running.ToList())
+			{
 				foreach (Coroutine co in b.coroutines.ToList())
 					if (!b.destroyed && b.coroutines.Contains(co) && co.stepFrame != Time.frameCount && Time.time >= co.resumeAt && !co.Step())
 						b.coroutines.Remove(co);
-			foreach (MonoBehaviour b in Live()) if (b.enabled) Call(b, "OnGUI");
-
-			foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList())
-			{
-				destroyQueue.Remove(due);
-				due.Key.DestroyNow();
+				if (b.coroutines.Count == 0) running.Remove(b);
 			}
-			Prune();
+			foreach (MonoBehaviour b in live) if (b.enabled && b.hooks[OnGUI] != null && Alive(b)) Call(b, OnGUI);
+
+			if (destroyQueue.Any(d => d.Value <= Time.time))
+			{
+				foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList())
+				{
+					destroyQueue.Remove(due);
+					due.Key.DestroyNow();
+				}
+			}
+			if (Time.frameCount % 60 == 0) Prune();
 			if (screenChange) Screen.Apply();
 			screenChange = false;
 			if (levelToLoad >= 0)
@@ -94,14 +147,26 @@ namespace UnityEngine
 		}
 
 		static bool Alive(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
-		static List<MonoBehaviour> Live() { return components.OfType<MonoBehaviour>().Where(Alive).ToList(); }
 
-		static void Call(MonoBehaviour b, string name, params object[] args)
+		/// <summary>The live components of that type on active objects.</summary>
+		internal static T[] Find<T>() where T : Component
 		{
-			var key = Tuple.Create(b.GetType(), name);
-			MethodInfo m;
-			if (!methods.TryGetValue(key, out m))
-				methods[key] = m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return components.Where(p => typeof(T).IsAssignableFrom(p.Key)).SelectMany(p => p.Value).OfType<T>().Where(Alive).ToArray();
+		}
+
+		/// <summary>The Start, Update, OnGUI and OnTriggerEnter2D methods a script type has.</summary>
+		static MethodInfo[] Hooks(Type type)
+		{
+			MethodInfo[] hooks;
+			if (!methods.TryGetValue(type, out hooks))
+				methods[type] = hooks = new[] { "Start", "Update", "OnGUI", "OnTriggerEnter2D" }
+					.Select(name => type.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).ToArray();
+			return hooks;
+		}
+
+		static void Call(MonoBehaviour b, int hook, params object[] args)
+		{
+			MethodInfo m = b.hooks[hook];
 			if (m == null) return;
 			try { m.Invoke(b, args); }
 			catch (TargetInvocationException e) { errors.Add(e.InnerException); Debug.Log(e.InnerException); }
@@ -110,24 +175,26 @@ namespace UnityEngine
 		/// <summary>Sends OnTriggerEnter2D to both objects when two enabled 2D colliders begin to overlap.</summary>
 		static void Triggers()
 		{
-			var colliders = components.OfType<Collider2D>().Where(c => c.enabled && Alive(c)).ToList();
-			var listeners = colliders.Where(c => c.gameObject.components.OfType<MonoBehaviour>().Any(b => HasTrigger(b))).ToList();
+			var colliders = Engine.colliders.Where(c => c.enabled && Alive(c)).ToList();
+			var listeners = colliders.Where(c => c.gameObject.components.Any(m => m is MonoBehaviour && ((MonoBehaviour)m).hooks[OnTriggerEnter2D] != null)).ToList();
 			var now = new HashSet<Tuple<Collider2D, Collider2D>>();
-			var bounds = colliders.ToDictionary(c => c, c => c.Bounds());
+			var bounds = colliders.Select(c => c.Bounds()).ToArray();
 			foreach (Collider2D a in listeners)
-				foreach (Collider2D b in colliders)
+			{
+				Rect ra = a.Bounds();
+				for (int i = 0; i < colliders.Count; i++)
 				{
-					if (a == b || a.gameObject == b.gameObject) continue;
-					var pair = a.GetHashCode() < b.GetHashCode() ? Tuple.Create(a, b) : Tuple.Create(b, a);
-					if (now.Contains(pair) || !Collider2D.Overlap(a, bounds[a], b, bounds[b])) continue;
-					now.Add(pair);
+					Collider2D b = colliders[i];
+					if (ReferenceEquals(a.gameObject, b.gameObject) || !Collider2D.Overlap(a, ra, b, bounds[i])) continue;
+					now.Add(a.GetHashCode() < b.GetHashCode() ? Tuple.Create(a, b) : Tuple.Create(b, a));
 				}
+			}
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
 			{
 				foreach (MonoBehaviour m in pair.Item1.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item2);
+					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, OnTriggerEnter2D, pair.Item2);
 				foreach (MonoBehaviour m in pair.Item2.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, "OnTriggerEnter2D", pair.Item1);
+					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, OnTriggerEnter2D, pair.Item1);
 			}
 			touching = now;
 		}
@@ -135,10 +202,6 @@ namespace UnityEngine
 		/// <summary>A collider that a callback earlier in the frame disabled or deactivated touches nothing more.</summary>
 		static bool Touchable(Collider2D c) { return c.enabled && Alive(c); }
 
-		static bool HasTrigger(MonoBehaviour b)
-		{
-			return b.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
-		}
 	}
 
 	public static class Time

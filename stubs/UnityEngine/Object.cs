@@ -37,7 +37,7 @@ namespace UnityEngine
 		/// <summary>The live components of that type on active objects.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Component
 		{
-			return Engine.components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToArray();
+			return Engine.Find<T>();
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -58,7 +58,13 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
-		public string tag = "Untagged";
+		string tagName;
+		internal readonly int id = ++Engine.created;
+		public string tag
+		{
+			get { return tagName; }
+			set { Engine.Retag(this, tagName, value); tagName = value; }
+		}
 		bool active = true;
 		internal bool keepOnLoad;
 		internal readonly List<Component> components = new List<Component>();
@@ -68,6 +74,7 @@ namespace UnityEngine
 		public GameObject(string name)
 		{
 			this.name = name;
+			tag = "Untagged";
 			transform = new Transform();
 			Attach(transform);
 			Engine.objects.Add(this);
@@ -81,10 +88,11 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (!value && active) foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) mb.coroutines.Clear();
+			if (value && !active) Engine.changes++;
 			active = value;
 		}
 
-		void Attach(Component c) { c.gameObject = this; components.Add(c); Engine.components.Add(c); }
+		void Attach(Component c) { c.gameObject = this; components.Add(c); Engine.Add(c); }
 
 		public T AddComponent<T>() where T : Component, new() { T c = new T(); Attach(c); return c; }
 		public Component AddComponent(Type type) { var c = (Component)Activator.CreateInstance(type); Attach(c); return c; }
@@ -106,12 +114,12 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			return Engine.objects.FirstOrDefault(go => !go.destroyed && go.tag == tag && go.activeInHierarchy);
+			return Engine.Tagged(tag).FirstOrDefault(go => !go.destroyed && go.activeInHierarchy);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Engine.objects.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
+			return Engine.Tagged(tag).Where(go => !go.destroyed && go.activeInHierarchy).ToArray();
 		}
 
 		internal GameObject CopyInto(Dictionary<Object, Object> map)
@@ -157,10 +165,21 @@ namespace UnityEngine
 		/// <summary>Copies the field values of an original; references into the copied hierarchy point at the copies. Game scripts copy their public fields.</summary>
 		internal virtual void CopyFields(Component original, Dictionary<Object, Object> map)
 		{
-			bool engineType = GetType().Assembly == typeof(Component).Assembly;
-			for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+			foreach (FieldInfo f in CopiedFields(GetType())) f.SetValue(this, Remap(f.GetValue(original), map));
+		}
+
+		static readonly Dictionary<Type, List<FieldInfo>> copied = new Dictionary<Type, List<FieldInfo>>();
+
+		static List<FieldInfo> CopiedFields(Type type)
+		{
+			List<FieldInfo> fields;
+			if (copied.TryGetValue(type, out fields)) return fields;
+			fields = copied[type] = new List<FieldInfo>();
+			bool engineType = type.Assembly == typeof(Component).Assembly;
+			for (Type t = type; t != typeof(Component); t = t.BaseType)
 				if (t != typeof(MonoBehaviour)) foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (engineType || f.IsPublic || t == typeof(Behaviour)) f.SetValue(this, Remap(f.GetValue(original), map));
+					if (engineType || f.IsPublic || t == typeof(Behaviour)) fields.Add(f);
+			return fields;
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)
@@ -262,13 +281,16 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
+		internal MethodInfo[] hooks;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			var co = new Coroutine { name = methodName, routine = (IEnumerator)m.Invoke(this, null) };
-			if (co.Step()) coroutines.Add(co);
+			if (!co.Step()) return co;
+			coroutines.Add(co);
+			if (!Engine.running.Contains(this)) Engine.running.Add(this);
 			return co;
 		}
 
