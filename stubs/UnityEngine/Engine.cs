@@ -127,13 +127,10 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in live) if (b.enabled && b.hooks[OnGUI] != null && Alive(b)) Call(b, OnGUI);
 
-			if (destroyQueue.Any(d => d.Value <= Time.time))
+			foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList())
 			{
-				foreach (var due in destroyQueue.Where(d => d.Value <= Time.time).ToList())
-				{
-					destroyQueue.Remove(due);
-					due.Key.DestroyNow();
-				}
+				destroyQueue.Remove(due);
+				due.Key.DestroyNow();
 			}
 			if (Time.frameCount % 60 == 0) Prune();
 			if (screenChange) Screen.Apply();
