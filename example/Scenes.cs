@@ -204,7 +204,7 @@ public static class Scenes
 		Obj("Enemy Holder", "EnemyHolder");
 		Obj("Background").AddComponent<rotate_camera>().speed = 5f;
 		GameObject logic = Obj("Game Logic", "GameLogic");
-		MonoBehaviour level = (MonoBehaviour)logic.AddComponent(levels[index - 1]);
+		logic.AddComponent(levels[index - 1]);
 		logic.AddComponent<pause_system>().pauseScreen = Picture("pauseScreen", 1, false);
 		Text("fps", 0.95f, 0.02f).gameObject.AddComponent<fps_counter>();
 
@@ -237,7 +237,7 @@ public static class Scenes
 		shared["enemyShip"] = ship;
 		shared["boss"] = boss;
 		shared["bossWarning"] = warning;
-		shared["levelDesc"] = Fading("levelDesc", 0.6f, "Stage " + index, false);
+		shared["levelDesc"] = Fading("levelDesc", 0.6f, index == 7 ? "Extra Stage" : "Stage " + index, false);
 		if (index == 1) shared["controlsText"] = Fading("controlsText", 0.4f, "Arrows: Move  Z: Shoot  X: Shield  Shift: Focus  Esc: Pause", false);
 		shared["scoreText"] = Fading("stageScore", 0.5f, "", true);
 		shared["timerText"] = Text("timerText", 0.5f, 0.95f);
