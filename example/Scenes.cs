@@ -223,7 +223,7 @@ public static class Scenes
 		boss.AddComponent(bosses[index - 1]);
 		boss.AddComponent<type_handler>().type = 9 + index;
 		boss.AddComponent<SpriteRenderer>();
-		boss.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1f);
+		boss.AddComponent<BoxCollider2D>().size = new Vector2(3f, 2f);
 		boss.SetActive(false);
 		shared["dialogueText"] = Text("dialogueText", 0.5f, 0.2f, "", 0);
 		GameObject dialogueBackground = Obj("dialogueBackground");
