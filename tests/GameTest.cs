@@ -41,6 +41,15 @@ public abstract class GameTest : IDisposable
 		Assert.True(condition(), "condition not met in " + limit + " frames");
 	}
 
+	/// <summary>The values a scene switch carries into the Player.</summary>
+	protected static void AssertPlayer(int score, int continues, float health, float power)
+	{
+		Assert.Equal(score, Player.GetScore());
+		Assert.Equal(continues, Player.GetContinue());
+		Assert.Equal(health, Player.GetHealth());
+		Assert.Equal(power, Player.GetPower());
+	}
+
 	protected static GameObject Tagged(string tag) { return GameObject.FindGameObjectWithTag(tag); }
 	protected static player Player { get { return Tagged("Player").GetComponent<player>(); } }
 	protected static level_switcher Switcher { get { return Tagged("LevelSwitcher").GetComponent<level_switcher>(); } }

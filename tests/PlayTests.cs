@@ -19,10 +19,7 @@ public class PlayTests : GameTest
 		RunUntil(() => Application.loadedLevel == 2, 5);
 		Run(2);
 		Assert.NotNull(Tagged("GameLogic").GetComponent<level_two>());
-		Assert.Equal(500, Player.GetScore());
-		Assert.Equal(2, Player.GetContinue());
-		Assert.Equal(4f, Player.GetHealth());
-		Assert.Equal(20f, Player.GetPower());
+		AssertPlayer(500, 2, 4f, 20f);
 	}
 
 	[Fact]

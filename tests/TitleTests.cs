@@ -35,10 +35,7 @@ public class TitleTests : GameTest
 		Assert.Equal(1, Switcher.GetComponent<game_difficulty>().GetDifficulty());
 		Assert.Same(Player.playerTwo, Player.GetComponent<SpriteRenderer>().sprite);
 		Assert.Equal(0.5f, Player.transform.localScale.x);
-		Assert.Equal(0, Player.GetScore());
-		Assert.Equal(3, Player.GetContinue());
-		Assert.Equal(10f, Player.GetHealth());
-		Assert.Equal(0f, Player.GetPower());
+		AssertPlayer(0, 3, 10f, 0f);
 	}
 
 	[Fact]

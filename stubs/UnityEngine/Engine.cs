@@ -26,7 +26,6 @@ namespace UnityEngine
 		/// <summary>Builds scene i; called by Application.LoadLevel at the end of the frame.</summary>
 		public static Action<int> sceneBuilder;
 		internal static int levelToLoad = -1;
-		internal static bool screenChange;
 		public static bool quitRequested;
 		/// <summary>What the scripts threw; the frame goes on, as in the engine, and the error is printed.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
@@ -133,8 +132,7 @@ namespace UnityEngine
 				due.Key.DestroyNow();
 			}
 			if (Time.frameCount % 60 == 0) Prune();
-			if (screenChange) Screen.Apply();
-			screenChange = false;
+			Screen.Apply();
 			if (levelToLoad >= 0)
 			{
 				int index = levelToLoad;
@@ -173,16 +171,16 @@ namespace UnityEngine
 		static void Triggers()
 		{
 			var colliders = Engine.colliders.Where(c => c.enabled && Alive(c)).ToList();
-			var listeners = colliders.Where(c => c.gameObject.components.Any(m => m is MonoBehaviour && ((MonoBehaviour)m).hooks[OnTriggerEnter2D] != null)).ToList();
 			var now = new HashSet<Tuple<Collider2D, Collider2D>>();
 			var bounds = colliders.Select(c => c.Bounds()).ToArray();
-			foreach (Collider2D a in listeners)
+			for (int j = 0; j < colliders.Count; j++)
 			{
-				Rect ra = a.Bounds();
+				Collider2D a = colliders[j];
+				if (!a.gameObject.components.Any(m => m is MonoBehaviour && ((MonoBehaviour)m).hooks[OnTriggerEnter2D] != null)) continue;
 				for (int i = 0; i < colliders.Count; i++)
 				{
 					Collider2D b = colliders[i];
-					if (ReferenceEquals(a.gameObject, b.gameObject) || !Collider2D.Overlap(a, ra, b, bounds[i])) continue;
+					if (ReferenceEquals(a.gameObject, b.gameObject) || !Collider2D.Overlap(a, bounds[j], b, bounds[i])) continue;
 					now.Add(a.GetHashCode() < b.GetHashCode() ? Tuple.Create(a, b) : Tuple.Create(b, a));
 				}
 			}
@@ -300,7 +298,7 @@ namespace UnityEngine
 		public static bool fullScreen
 		{
 			get { return full; }
-			set { fullAsked = value; Engine.screenChange = true; }
+			set { fullAsked = value; }
 		}
 		internal static void Apply() { full = fullAsked; }
 		public static bool showCursor = true;
