@@ -170,7 +170,7 @@ namespace UnityEngine
 		/// <summary>Sends OnTriggerEnter2D to both objects when two enabled 2D colliders begin to overlap.</summary>
 		static void Triggers()
 		{
-			var colliders = Engine.colliders.Where(c => c.enabled && Alive(c)).ToList();
+			var colliders = Engine.colliders.Where(Touchable).ToList();
 			var now = new HashSet<Tuple<Collider2D, Collider2D>>();
 			var bounds = colliders.Select(c => c.Bounds()).ToArray();
 			for (int j = 0; j < colliders.Count; j++)
@@ -185,12 +185,9 @@ namespace UnityEngine
 				}
 			}
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
-			{
-				foreach (MonoBehaviour m in pair.Item1.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, OnTriggerEnter2D, pair.Item2);
-				foreach (MonoBehaviour m in pair.Item2.gameObject.components.OfType<MonoBehaviour>().ToList())
-					if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, OnTriggerEnter2D, pair.Item1);
-			}
+				foreach (var side in new[] { pair, Tuple.Create(pair.Item2, pair.Item1) })
+					foreach (MonoBehaviour m in side.Item1.gameObject.components.OfType<MonoBehaviour>().ToList())
+						if (Touchable(pair.Item1) && Touchable(pair.Item2)) Call(m, OnTriggerEnter2D, side.Item2);
 			touching = now;
 		}
 
