@@ -35,13 +35,10 @@ public class EnemyTests : GameTest
 	[InlineData(2)]
 	[InlineData(3)]
 	[InlineData(4)]
-	public void ShipsOfTheFirstStagesFireAndDieForScore(int kind) { ShootDown(kind); }
-
-	[Theory]
 	[InlineData(5)]
 	[InlineData(6)]
 	[InlineData(7)]
-	public void ShipsOfTheLaterStagesFireAndDieForScore(int kind) { ShootDown(kind); }
+	public void ShipsFireAndDieForScore(int kind) { ShootDown(kind); }
 
 	[Fact]
 	public void BossLaserGrowsToThePlayersCubeAndCostsOneHealth()
