@@ -617,7 +617,9 @@ public class boss_five : MonoBehaviour {
                     for (int i = 0; i < 500; i++)
                     {
                         // Cross bullet changes into spirals, which turn into plasma explosions. Interesting. The bullets will suddenly trigger a tracking system.
-                        if (bullet[i].GetComponent<bullet>().GetBulletType() == 4)
+                        // Only active bullets take part, so the ones cleared at the phase change
+                        // keep still.
+                        if (bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 4)
                         {
                             bullet[i].GetComponent<bullet>().AddSpeed(0.1f);
                             if (bullet[i].GetComponent<bullet>().GetSpeed() > 5.0f)
@@ -636,7 +638,7 @@ public class boss_five : MonoBehaviour {
                                 }
                             }
                         }
-                        if (bullet[i].GetComponent<bullet>().GetBulletType() == 12)
+                        if (bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 12)
                         {
                             bullet[i].GetComponent<bullet>().AddSpeed(0.025f);
                             if (bullet[i].GetComponent<bullet>().GetSpeed() > 2.0f)
@@ -651,14 +653,14 @@ public class boss_five : MonoBehaviour {
                                 }
                             }
                         }
-                        if (bullet[i].GetComponent<bullet>().GetBulletType() == 10)
+                        if (bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 10)
                         {
                             bullet[i].GetComponent<bullet>().AddSpeed(0.025f);
                         }
                         /// normal / hard difficulties.. spawn bullet rings and asteroids, boss gets pissed near death is what it comes down to
                         // Explode if there is any speed set to the bullet
                         // Random angles to move towards
-                        if (gameDifficulty > 0 && GetHealthPct() <= 10.0f)
+                        if (bullet[i].activeSelf && gameDifficulty > 0 && GetHealthPct() <= 10.0f)
                         {
                             // Speed up, then burst into two bullets at random angles
                             if (bullet[i].GetComponent<bullet>().GetBulletType() == 0)
@@ -705,6 +707,9 @@ public class boss_five : MonoBehaviour {
             // hit.
             if (deathTimer <= 0.0f)
             {
+                // The 200-frame shake outlasts the 3 seconds and stops with the object, so the
+                // camera is put back here.
+                Camera.main.transform.position = new Vector3(0,0,-10);
                 gameObject.SetActive(false);
             }
         }

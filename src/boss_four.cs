@@ -258,7 +258,7 @@ public class boss_four : MonoBehaviour {
 				}
 
 				for(int i = 0; i < 250; i++) {
-					if(bullet[i].GetComponent<bullet>().GetBulletType() == 13) {
+					if(bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 13) {
 						if(bullet[i].transform.position.y < 2.0f) {
 							if(bullet[i].transform.localScale.x == 0.5f) {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
@@ -274,7 +274,7 @@ public class boss_four : MonoBehaviour {
 						}
 					}
 
-					if(bullet[i].GetComponent<bullet>().GetBulletType() == 6) {
+					if(bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 6) {
 						bullet[i].GetComponent<bullet>().AddSpeed(0.05f);
 
 						if(bullet[i].GetComponent<bullet>().GetSpeed() > 5.0f) {
@@ -413,7 +413,7 @@ public class boss_four : MonoBehaviour {
 				}
 
 				for(int i = 0; i < 250; i++) {
-					if(bullet[i].GetComponent<bullet>().GetBulletType() == 13) {	
+					if(bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 13) {	
 						if(bullet[i].transform.position.y < 2.0f) {
 							if(bullet[i].transform.localScale.x == 0.5f) {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
@@ -429,7 +429,7 @@ public class boss_four : MonoBehaviour {
 						}
 					}
 
-					if(bullet[i].GetComponent<bullet>().GetBulletType() == 6) {
+					if(bullet[i].activeSelf && bullet[i].GetComponent<bullet>().GetBulletType() == 6) {
 						bullet[i].GetComponent<bullet>().AddSpeed(0.05f);
 
 						if(bullet[i].GetComponent<bullet>().GetSpeed() > 4.0f) {
@@ -691,6 +691,7 @@ public class boss_four : MonoBehaviour {
 			deathTimer -= Time.deltaTime;
 
 			if(deathTimer <= 0.0f) {
+				Camera.main.transform.position = new Vector3(0.0f, 0.0f, -10.0f);
 				gameObject.SetActive(false);
 			}
 		}

@@ -328,6 +328,7 @@ public class boss_one : MonoBehaviour {
 					if (loopCount % 15 == 0) {
 						movePos = new Vector3(Random.Range(-2f, 2f), 3.5f, 0);
 					}
+					loopCount++;
 				}
 
 				// Health can go below zero, so a percentage at or under 0 counts as dead. This
@@ -349,6 +350,7 @@ public class boss_one : MonoBehaviour {
 			deathCounter -= Time.deltaTime;
 		}
 		if (deathCounter <= 0) {
+			Camera.main.transform.position = new Vector3(0, 0, -10);
 			gameObject.SetActive(false);
 		}
 	}

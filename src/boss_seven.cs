@@ -286,11 +286,11 @@ public class boss_seven : MonoBehaviour
 								bullet[i].GetComponent<bullet>().AddSpeed(5.0f * Time.deltaTime);
 							}
 							
-							// In miniPhase 2 the scale-3 orbs are capped at speed 5.
+							// In miniPhase 2 the scale-3 orbs speed up to 5 and are capped there.
 							if(miniPhase == 2) {
 								if(bullet[i].transform.localScale.x >= 3.0f) {
 									if( bullet[i].GetComponent<bullet>().GetSpeed() < 5.0f) {
-										bullet[i].GetComponent<bullet>().AddSpeed(-10.0f * Time.deltaTime);
+										bullet[i].GetComponent<bullet>().AddSpeed(10.0f * Time.deltaTime);
 									}
 									if( bullet[i].GetComponent<bullet>().GetSpeed() > 5.0f) {
 										bullet[i].GetComponent<bullet>().SetSpeed(5.0f);
@@ -479,14 +479,14 @@ public class boss_seven : MonoBehaviour
 							movePos = new Vector3(Random.Range(-3.5f, 3.5f), Random.Range(3.0f, 4.0f), 0.0f);
 						}
 						
-						// Every 15 volleys, type-0 bullets re-aim using RotateToPoint. Type-10
+						// Every 15 volleys, type-0 bullets turn toward the player. Type-10
 						// bullets within 3 units of the player are removed. The rest turn toward
 						// the player, become type 9 and gain 1.5 speed.
 						if(loopCount % 15 == 0 ) {
 							for (int i = 0; i < 3500; i++) {
 								if(bullet[i].activeSelf) {
 									if(bullet[i].GetComponent<bullet>().GetBulletType() == 0) {
-										bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, RotateToPoint(bullet[i].transform.position, player.transform.position));
+										bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, RotateToPoint(player.transform.position, bullet[i].transform.position));
 									}
 									
 									if(bullet[i].GetComponent<bullet>().GetBulletType() == 10) {
@@ -772,6 +772,7 @@ public class boss_seven : MonoBehaviour
 			// Death
 			deathTimer -= Time.deltaTime;
 			if(deathTimer <= 0.0f) {
+				Camera.main.transform.position = new Vector3(0.0f, 0.0f, -10.0f);
 				gameObject.SetActive(false);
 			}
 		}

@@ -272,6 +272,7 @@ public class boss_six : MonoBehaviour {
 						Instantiate(shockwave, myTransform.position, Quaternion.identity);
 						phase++;
 						temp_value = 0f;
+						loopCount = 0;
 					}
 					break;
 					
@@ -414,6 +415,7 @@ public class boss_six : MonoBehaviour {
 							Instantiate(shockwave, myTransform.position, Quaternion.identity);
 							movePos = new Vector3(0f, 3f, 0f);
 							shootTimer = 1f;
+							loopCount = 0;
 							phase++;
 						}
 					break;
@@ -599,7 +601,7 @@ public class boss_six : MonoBehaviour {
 							if (loopCount < 75) {
 								temp_value2 += Time.deltaTime;//Make the bullets spin faster
 							}
-							if (loopCount > 45 && loopCount%10 == 0) {//Make the boss move
+							if (loopCount > 45 && loopCount < 100 && loopCount%10 == 0) {//Make the boss move
 								movePos = new Vector2(Random.Range(-2f, 2f), Random.Range(3f, 4f));
 							}
 							// Mixed int and float modulo; with temp_value a whole number from 30
@@ -651,10 +653,12 @@ public class boss_six : MonoBehaviour {
 		}
 		
 		// After death the object stays active for deathTimer seconds so its coroutines (shake,
-		// bullet clearing) can finish before SetActive(false) stops them.
+		// bullet clearing) can run before SetActive(false) stops them; the shake is longer, so
+		// the camera is put back here.
 		if (isDead && pooledBullets) {//Make sure the boss is dead
 			deathTimer -= Time.deltaTime;//Count down deathTimer
 			if (deathTimer <= 0f) {//If the boss has been dead long enough
+				Camera.main.transform.position = new Vector3(0,0,-10);
 				gameObject.SetActive(false);//Inactivate the boss GameObject
 			}
 		}

@@ -869,6 +869,7 @@ public class boss_three : MonoBehaviour
         // death the boss disables itself.
         if (deathCounter <= 0)
         {
+            Camera.main.transform.position = new Vector3(0, 0, -10);
             gameObject.SetActive(false);
         }
     }

@@ -183,7 +183,7 @@ public class boss_two : MonoBehaviour
 				
 				// Bullets slow down each frame to a floor of 1, so each fan bursts outward and
 				// then crawls.
-				for (int i = 0; i < 249; i++) 
+				for (int i = 0; i < 250; i++) 
 				{
 					if (bullet [i].GetComponent<bullet> ().GetSpeed () > 1f) 
 					{
@@ -259,7 +259,7 @@ public class boss_two : MonoBehaviour
 					shootTimer = 1f;
 				}
 				
-				for (int i = 0; i < 249; i++)
+				for (int i = 0; i < 250; i++)
 				{
 					// Type 3 marks this phase's bullets. They slow to 1 and grow to a size cap
 					// that depends on difficulty: 1, 1.5 or 2.
@@ -636,16 +636,17 @@ public class boss_two : MonoBehaviour
 				}
 				break;
 			}
+		}
 			
-			if (isDead && pooledBullets) 
-			{
-				deathCounter -= Time.deltaTime;
-			}
+		if (isDead && pooledBullets) 
+		{
+			deathCounter -= Time.deltaTime;
+		}
 			
-			if (deathCounter <= 0f) 
-			{
-				gameObject.SetActive (false);
-			}
+		if (deathCounter <= 0f) 
+		{
+			Camera.main.transform.position = new Vector3 (0f, 0f, -10f);
+			gameObject.SetActive (false);
 		}
 	}
 	

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +12,8 @@ public class StageTests : GameTest
 	/// <summary>
 	/// Plays a stage from its scene: Space starts the timer at `seconds`, the waves bring each
 	/// kind of ship, at 0 the boss comes with the warning, its dialogue goes on with Space and
-	/// Return, the health bar shows; once the boss is down to 1 health and shot, the score shows
-	/// and Space loads `next`.
+	/// Return, the health bar shows; once the boss is down to 1 health and shot, the score shows,
+	/// the boss goes away with the camera back in place, and Space loads `next`.
 	/// </summary>
 	static void Play(int scene, int seconds, int next, params Type[] kinds) { Play(scene, seconds, next, 10, kinds); }
 
@@ -46,20 +47,63 @@ public class StageTests : GameTest
 		script.GetType().GetMethod("SetHealth").Invoke(script, new object[] { 1 });
 		RunUntil(() => Shown("stageScore", "\n\n\nPress SPACE to\nContinue!"), 9000, KeyCode.Z);
 		Assert.StartsWith("Score:\n" + Player.GetScore(), Text("stageScore").text);
-		Run(2);
+		Run(200);
+		Assert.False(boss.activeSelf);
+		Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
 		Press(KeyCode.Space);
 		RunUntil(() => Application.loadedLevel == next, 70);
 	}
 
-	/// <summary>Goes on through a boss's dialogue with Space and Return, shooting.</summary>
-	static void TalkThrough()
+	/// <summary>Goes on through a boss's dialogue with Space and Return, shooting unless told not to.</summary>
+	static void TalkThrough(bool shoot = true)
 	{
+		KeyCode held = shoot ? KeyCode.Z : KeyCode.None;
 		for (int i = 0; i < 10; i++)
 		{
-			Run(60, KeyCode.Z);
-			Run(1, KeyCode.Z, i % 2 == 0 ? KeyCode.Space : KeyCode.Return);
-			Run(59, KeyCode.Z);
+			Run(60, held);
+			Run(1, held, i % 2 == 0 ? KeyCode.Space : KeyCode.Return);
+			Run(59, held);
 		}
+	}
+
+	static void SetHealthPct(MonoBehaviour boss, float pct)
+	{
+		float max = (float)boss.GetType().GetField("maxHealth", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss);
+		boss.GetType().GetMethod("SetHealth").Invoke(boss, new object[] { (int)(max * pct / 100) });
+	}
+
+	/// <summary>
+	/// The boss of the stage fights at `before` percent health for 5 seconds, then drops to
+	/// `after`: the phase change clears its bullets, and the cleared ones, `clearedType` among
+	/// them, stay as they are while the next phase runs.
+	/// </summary>
+	[Theory]
+	[InlineData(4, 100, 84, 6)]
+	[InlineData(4, 69, 54, 6)]
+	[InlineData(5, 39, 19, 12)]
+	public void BulletsClearedAtAPhaseChangeStayPut(int scene, float before, float after, int clearedType)
+	{
+		Scenes.Start(scene);
+		Run(1);
+		MonoBehaviour level = Tagged("GameLogic").GetComponents<MonoBehaviour>()[0];
+		MonoBehaviour boss = ((GameObject)level.GetType().GetField("boss").GetValue(level)).GetComponents<MonoBehaviour>()[0];
+		boss.gameObject.SetActive(true);
+		Run(1);
+		TalkThrough(false);
+		SetHealthPct(boss, before);
+		for (int i = 0; i < 300; i++) { Player.SetHealth(10); Run(1); }
+		SetHealthPct(boss, after);
+		Run(12);
+		bullet[] pool = ((GameObject[])boss.GetType().GetField("bullet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss)).Select(b => b.GetComponent<bullet>()).ToArray();
+		var cleared = pool.Where(b => !b.gameObject.activeSelf).ToDictionary(b => b, b => b.GetSpeed());
+		Assert.Contains(cleared.Keys, b => b.GetBulletType() == clearedType && b.GetSpeed() != 0);
+		for (int i = 0; i < 120; i++)
+		{
+			Player.SetHealth(10);
+			Run(1);
+			foreach (bullet reused in cleared.Keys.Where(b => b.gameObject.activeSelf).ToList()) cleared.Remove(reused);
+		}
+		Assert.All(cleared, c => Assert.Equal(c.Value, c.Key.GetSpeed()));
 	}
 
 	[Fact]
