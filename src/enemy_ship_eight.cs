@@ -77,12 +77,18 @@ public class enemy_ship_eight : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(!isDead && pooledBullets){
+			// A ship taken again from the pool stops 3 units below the spot the level has just
+			// moved it to.
+			if(loopCount == -1){
+				movePos = new Vector3(myTransform.position.x, myTransform.position.y - 3.0f, 0.0f);
+				loopCount = 0;
+			}
 			shootTimer -= Time.deltaTime;
 			myTransform.position = Vector3.Lerp(myTransform.position, movePos, Time.deltaTime);
 		}
 		
-		// Shooting and the death countdown only run while the ship is between y -4 and 3.5. This
-		// means a dead ship outside that band is never deactivated here.
+		// Shooting only runs while the ship is between y -4 and 3.5; the death countdown runs
+		// wherever it is.
 		if(myTransform.position.y < 3.5f){
 			if(myTransform.position.y > -4.0f){
 				if(shootTimer < 0){
@@ -115,17 +121,17 @@ public class enemy_ship_eight : MonoBehaviour {
 						loopCount = 0;
 					}
 				}
-				
-				if(isDead){
-					deathCounter -= Time.deltaTime;
-				}
-				
-				// Deactivation happens after the 3 s death delay, or once the ship has flown back
-				// above y 9.
-				if(deathCounter <= 0 || myTransform.position.y > 9){
-					gameObject.SetActive(false);
-				}
 			}
+		}
+				
+		if(isDead){
+			deathCounter -= Time.deltaTime;
+		}
+				
+		// Deactivation happens after the 3 s death delay, or once the ship has flown back
+		// above y 9.
+		if(deathCounter <= 0 || myTransform.position.y > 9){
+			gameObject.SetActive(false);
 		}
 	}
 	
@@ -190,9 +196,12 @@ public class enemy_ship_eight : MonoBehaviour {
 	public void Reset(){
 		isDead = false;
 		deathCounter = 3.0f;
+		// The level moves the ship after this call, so Update sets movePos from the new spot.
+		loopCount = -1;
 		
 		gameObject.GetComponent<SpriteRenderer>().enabled = true;
 		gameObject.GetComponent<BoxCollider2D>().enabled = true;
+		transform.FindChild("fireBreath").gameObject.SetActive(true);
 		
 		SetHealth(5);
 	}

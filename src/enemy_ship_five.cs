@@ -65,6 +65,12 @@ public class enemy_ship_five : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(!isDead && pooledBullets){
+			// A ship taken again from the pool stops 2.5 units below the spot the level has just
+			// moved it to.
+			if(phase == -1){
+				movePos = new Vector3(myTransform.position.x, myTransform.position.y - 2.5f, 0.0f);
+				phase = 0;
+			}
 			shootTimer -= Time.deltaTime;
 			myTransform.position = Vector3.Lerp(myTransform.position, movePos, 0.5f * Time.deltaTime);
 			
@@ -233,9 +239,12 @@ public class enemy_ship_five : MonoBehaviour {
 		isDead = false;
 		deathCounter = 3.0f;
 		loopCount = 0;
+		// The level moves the ship after this call, so Update sets movePos from the new spot.
+		phase = -1;
 		
 		gameObject.GetComponent<SpriteRenderer>().enabled = true;
 		gameObject.GetComponent<BoxCollider2D>().enabled = true;
+		transform.FindChild("fireBreath").gameObject.SetActive(true);
 		
 		SetHealth(15);
 	}

@@ -72,6 +72,13 @@ public class enemy_ship_four : MonoBehaviour {
 		// because SetBullet would index null entries before then.
 		if (!isDead && pooledBullets) {
 
+			// A ship taken again from the pool stops 3 units below the spot the level has just
+			// moved it to.
+			if (phase == -1) {
+				movePos = new Vector3 (myTransform.position.x, myTransform.position.y - 3.0f, 0.0f);
+				phase = 0;
+			}
+
 			//move and shoot
 			shootTimer -= Time.deltaTime;
 			lifeTimer -= Time.deltaTime;
@@ -271,10 +278,15 @@ public class enemy_ship_four : MonoBehaviour {
 	{
 		isDead = false;
 		deathCounter = 3.0f;
-		// Unlike Start, Reset sets health to 5 and leaves phase, lifeTimer and movePos unchanged.
+		// Unlike Start, Reset sets health to 5. The level moves the ship after this call, so
+		// Update sets movePos from the new spot (phase -1).
 		temp_1 = 180.0f;
+		lifeTimer = Random.Range (5, 10);
+		phase = -1;
 		gameObject.GetComponent<SpriteRenderer> ().enabled = true;
 		gameObject.GetComponent<BoxCollider2D> ().enabled = true;
+		transform.FindChild("Torch_1").gameObject.SetActive(true);
+		transform.FindChild("Torch_2").gameObject.SetActive(true);
 		SetHealth (5);
 	}
 

@@ -79,14 +79,20 @@ public class enemy_ship_seven : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (!isDead && pooledBullets) {
+			// A ship taken again from the pool drifts down from the spot the level has just moved
+			// it to.
+			if (phase == -1) {
+				movePos = new Vector3(myTransform.position.x, 3f, 0f);
+				phase = 0;
+			}
 			shootTimer -= Time.deltaTime;
 			// Slerp eases toward movePos at a speed scaled by frame time, so the boss slows as it
 			// nears the target.
 			myTransform.position = Vector3.Slerp(myTransform.position, movePos, 0.5f * Time.deltaTime);
 		}
 
-		// The whole attack block, and the death countdown, only run while the boss is between y =
-		// -4 and y = 3.5. After phase 1 sends it to y = 8, both stop.
+		// The whole attack block only runs while the boss is between y = -4 and y = 3.5. After
+		// phase 1 sends it to y = 8, it stops; the death countdown runs wherever it is.
 		if (myTransform.position.y < 3.5f) {
 			if (myTransform.position.y > -4f) {
 				switch (phase) {
@@ -202,14 +208,14 @@ public class enemy_ship_seven : MonoBehaviour {
 					default:
 						break;
 				}
-
-				if (isDead) {
-					deathCounter -= Time.deltaTime;
-				}
-				if (deathCounter <= 0) {
-					this.gameObject.SetActive(false);
-				}
 			}
+		}
+
+		if (isDead) {
+			deathCounter -= Time.deltaTime;
+		}
+		if (deathCounter <= 0) {
+			this.gameObject.SetActive(false);
 		}
 	}
 
@@ -263,6 +269,9 @@ public class enemy_ship_seven : MonoBehaviour {
 	public void Reset() {
 		isDead = false;
 		deathCounter = 3f;
+		loopCount = 0;
+		// The level moves the ship after this call, so Update sets movePos from the new spot.
+		phase = -1;
 		this.gameObject.GetComponent<SpriteRenderer>().enabled = true;
 		this.gameObject.GetComponent<BoxCollider2D>().enabled = true;
 		SetHealth(5);

@@ -183,9 +183,8 @@ public class enemy_ship_six : MonoBehaviour {
 					 * CURRENT POSITION
 					 */
 					for (int i = 0; i < monster_bullets.Length; i++) {
-						// The boss position is passed as the point to face, and each bullet as the
-						// origin.
-						monster_bullets[i].transform.localEulerAngles = new Vector3(0f, 0f, RotateToPoint(myTransform.position, monster_bullets[i].transform.position));
+						// Each bullet is turned to the heading from the boss to it, away from the boss.
+						monster_bullets[i].transform.localEulerAngles = new Vector3(0f, 0f, RotateToPoint(monster_bullets[i].transform.position, myTransform.position));
 					}
 
 					int randChance2 = Random.Range(0, 100);

@@ -325,10 +325,15 @@ public class enemy_ship_three : MonoBehaviour
 	{
 		isDead = false;
 		deathCounter = 3;
+		phase = 0;
+		shootTimer = 0;
+		loopCount = 0;
 		
 		//show itself
 		gameObject.GetComponent<SpriteRenderer>().enabled = true;
 		gameObject.GetComponent<BoxCollider2D>().enabled = true;
+		transform.FindChild("SimpleFlame(Green)_1").gameObject.SetActive(true);
+		transform.FindChild("SimpleFlame(Green)_2").gameObject.SetActive(true);
 		
 		SetHealth(8);
 	}

@@ -258,6 +258,17 @@ public class enemy_ship_two : MonoBehaviour
 	{
 		isDead = false;
 		deathCounter = 3;
+		lifeTimer = Random.Range(10,15);
+		phase = 0;
+		loopCount = 0;
+
+		//target the player again
+		player = GameObject.FindGameObjectWithTag("Player");
+		movePos = player.transform.position;
+		if (movePos.y < -2)
+		{
+			movePos = new Vector3(player.transform.position.x + Random.Range(-2.5f,2.5f), Random.Range(-1,3), 0);
+		}
 
 		//show itself
 		gameObject.GetComponent<SpriteRenderer>().enabled = true;

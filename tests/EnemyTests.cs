@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,37 @@ public class EnemyTests : GameTest
 	[InlineData(6)]
 	[InlineData(7)]
 	public void ShipsFireAndDieForScore(int kind) { ShootDown(kind); }
+
+	/// <summary>
+	/// A ship of that kind lives its first life out (gone, or left at the top), then the pool
+	/// takes it again as the levels do (SetActive, Reset, then the new spot): it fires its first
+	/// volley, of `firstType` bullets, again and stays on the screen.
+	/// </summary>
+	[Theory]
+	[InlineData(1, 0, false)]
+	[InlineData(2, 0, true)]
+	[InlineData(3, 7, true)]
+	[InlineData(4, 0, true)]
+	[InlineData(6, 0, false)]
+	[InlineData(7, 7, true)]
+	public void ShipsTakenAgainFromThePoolFireTheirFirstVolleyAgain(int kind, int firstType, bool goesInactive)
+	{
+		GameObject prefab = Tagged("GameLogic").GetComponent<level_extra>().enemyShip[kind];
+		GameObject ship = (GameObject)Object.Instantiate(prefab, new Vector3(0, 5.5f, 0), Quaternion.identity);
+		MonoBehaviour script = ship.GetComponents<MonoBehaviour>()[0];
+		for (int i = 0; i < 2400 && (goesInactive ? ship.activeSelf : ship.transform.position.y < 6.5f); i++) { Player.SetHealth(10); Run(1); }
+		Assert.True(goesInactive ? !ship.activeSelf : ship.transform.position.y >= 6.5f);
+		GameObject[] pool = (GameObject[])script.GetType().GetField("bullet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script);
+		foreach (GameObject b in pool) b.SetActive(false);
+
+		ship.SetActive(true);
+		script.GetType().GetMethod("Reset").Invoke(script, null);
+		ship.transform.position = new Vector3(0, 5.5f, 0);
+		for (int i = 0; i < 300 && !pool.Any(b => b.activeSelf); i++) { Player.SetHealth(10); Run(1); }
+		Assert.Contains(pool, b => b.activeSelf && b.GetComponent<bullet>().GetBulletType() == firstType);
+		for (int i = 0; i < 120; i++) { Player.SetHealth(10); Run(1); }
+		Assert.InRange(ship.transform.position.y, -5f, 4.5f);
+	}
 
 	[Fact]
 	public void BossLaserGrowsToThePlayersCubeAndCostsOneHealth()
