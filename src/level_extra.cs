@@ -914,7 +914,7 @@ public class level_extra : MonoBehaviour {
 				else
 				{
 					
-					if(Input.GetKeyDown(KeyCode.Space))
+					if(Input.GetKeyDown(KeyCode.Space) && !gameObject.GetComponent<pause_system>().GetPaused())
 					{
 						GameObject levelSwitcher = GameObject.FindGameObjectWithTag("LevelSwitcher");
 						levelSwitcher.GetComponent<level_switcher>().LoadLevel(8,1,1);

@@ -418,7 +418,7 @@ public class level_five : MonoBehaviour {
 				if(scoreText.GetComponent<fade_guitext_in>().enabled != true) {
 					scoreText.GetComponent<fade_guitext_in>().enabled = true;
 				} else {
-					if(Input.GetKeyDown(KeyCode.Space)) {
+					if(Input.GetKeyDown(KeyCode.Space) && !gameObject.GetComponent<pause_system>().GetPaused()) {
 						GameObject gm = GameObject.FindGameObjectWithTag("LevelSwitcher");
 						gm.GetComponent<level_switcher>().LoadLevel(6, 1.0f, 1.0f);
 					}

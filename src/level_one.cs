@@ -217,7 +217,7 @@ public class level_one : MonoBehaviour {
 				if(!scoreText.GetComponent<fade_guitext_in>().enabled) {
 					scoreText.GetComponent<fade_guitext_in>().enabled = true;
 				} else {
-					if(Input.GetKeyDown (KeyCode.Space)) {
+					if(Input.GetKeyDown (KeyCode.Space) && !gameObject.GetComponent<pause_system> ().GetPaused ()) {
 						GameObject levelSwitcher = GameObject.FindGameObjectWithTag("LevelSwitcher");
 						levelSwitcher.GetComponent<level_switcher>().LoadLevel(2, 1f, 1f);
 					}

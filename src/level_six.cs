@@ -198,7 +198,7 @@ public class level_six : MonoBehaviour {
 				if(!scoreText.GetComponent<fade_guitext_in>().enabled) {
 					scoreText.GetComponent<fade_guitext_in>().enabled = true;
 				} else {
-					if(Input.GetKeyDown (KeyCode.Space)) {
+					if(Input.GetKeyDown (KeyCode.Space) && !gameObject.GetComponent<pause_system> ().GetPaused ()) {
 						GameObject levelSwitcher = GameObject.FindGameObjectWithTag("LevelSwitcher");
 						// Level index 8 follows this stage.
 						levelSwitcher.GetComponent<level_switcher>().LoadLevel(8, 1f, 1f);

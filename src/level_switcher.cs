@@ -70,9 +70,8 @@ public class level_switcher : MonoBehaviour {
 		
 		if(Input.GetKeyDown (KeyCode.G)) {
 			filepath = Environment.GetFolderPath (Environment.SpecialFolder.Desktop);
-			// The 12-hour format with no date means two shots at the same clock time share a name
-			// and the later one overwrites.
-			timestamp = DateTime.Now.ToString ("hh-mm-ss");
+			// The date and the 24-hour time give each shot its own name.
+			timestamp = DateTime.Now.ToString ("yyyy-MM-dd-HH-mm-ss");
 			Debug.Log (filepath + "/Screenshot-" + timestamp + ".png");
 			Application.CaptureScreenshot (filepath + "/Screenshot-" + timestamp + ".png");
 		}

@@ -246,7 +246,7 @@ public class level_three : MonoBehaviour {
 			case 8:
 				if(timer <= 10.0f) {
 					for(int a = 0; a < 3; a++) {
-						SetEnemyShip(new Vector3(-3.5f + a * 7, 5.5f, 0.0f), 4);
+						SetEnemyShip(new Vector3(-3.5f + a * 3.5f, 5.5f, 0.0f), 4);
 						
 						phase = 9;
 					}
@@ -283,7 +283,7 @@ public class level_three : MonoBehaviour {
 				if(scoreText.GetComponent<fade_guitext_in>().enabled == false) {
 					scoreText.GetComponent<fade_guitext_in>().enabled = true;
 				}
-				else if(Input.GetKeyDown(KeyCode.Space)) {
+				else if(Input.GetKeyDown(KeyCode.Space) && !gameObject.GetComponent<pause_system>().GetPaused()) {
 					GameObject levelHandler = GameObject.FindGameObjectWithTag("LevelSwitcher");
 					levelHandler.GetComponent<level_switcher>().LoadLevel(4, 1.0f, 1.0f);
 				}

@@ -229,7 +229,7 @@ public class level_two : MonoBehaviour {
 				if(scoreText.GetComponent<fade_guitext_in>().enabled == false) {
 					scoreText.GetComponent<fade_guitext_in>().enabled = true;
 				}
-				else if(Input.GetKeyDown(KeyCode.Space)) {
+				else if(Input.GetKeyDown(KeyCode.Space) && !gameObject.GetComponent<pause_system>().GetPaused()) {
 					GameObject levelHandler = GameObject.FindGameObjectWithTag("LevelSwitcher");
 					// Loads level 3 next. The 1.0 values are passed to level_switcher as they
 					// stand.

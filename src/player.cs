@@ -113,11 +113,12 @@ public class player : MonoBehaviour
 			scoreText.text = "Score" + "\n" + "0";	
 		}
 		highScore = PlayerPrefs.GetInt("High Score");
+		// Set on every level: at 0 health Update restarts PlayerDeath each frame.
+		health = 10.0f;
 		
 		//If not on the Main Intro...
 		if (Application.loadedLevel > 0)
 		{
-			health = 10.0f;
 			// This starts above maxPower (100); the first Update clamps it to 100.
 			power = 150.0f;
 			continueCount = 10;

@@ -166,7 +166,7 @@ public class TitleTests : GameTest
 		{
 			Press(KeyCode.G);
 			Assert.Equal(desktop, Switcher.filepath);
-			Assert.Single(Directory.GetFiles(desktop, "Screenshot-??-??-??.png"));
+			Assert.Single(Directory.GetFiles(desktop, "Screenshot-????-??-??-??-??-??.png"));
 		}
 		finally
 		{
