@@ -304,9 +304,9 @@ public class enemy_ship_one : MonoBehaviour {
 	{
 		isDead = false;
 		deathCounter = 3.0f;
-		// Restores the full starting cycle for reuse, but movePos and shootTimer keep their last
-		// values.
+		// Restores the full starting cycle for reuse, but shootTimer keeps its last value.
 		lifeTimer = Random.Range (5, 9);
+		movePos = new Vector3 (Random.Range (-3.0f, 3.0f), Random.Range (1.0f, 3.0f), 0.0f);
 		phase = 0;
 		loopCount = 0;
 		gameObject.GetComponent<SpriteRenderer> ().enabled = true;

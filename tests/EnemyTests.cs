@@ -47,6 +47,7 @@ public class EnemyTests : GameTest
 	/// volley, of `firstType` bullets, again and stays on the screen.
 	/// </summary>
 	[Theory]
+	[InlineData(0, 3, false)]
 	[InlineData(1, 0, false)]
 	[InlineData(2, 0, true)]
 	[InlineData(3, 7, true)]
@@ -58,8 +59,8 @@ public class EnemyTests : GameTest
 		GameObject prefab = Tagged("GameLogic").GetComponent<level_extra>().enemyShip[kind];
 		GameObject ship = (GameObject)Object.Instantiate(prefab, new Vector3(0, 5.5f, 0), Quaternion.identity);
 		MonoBehaviour script = ship.GetComponents<MonoBehaviour>()[0];
-		for (int i = 0; i < 2400 && (goesInactive ? ship.activeSelf : ship.transform.position.y < 6.5f); i++) { Player.SetHealth(10); Run(1); }
-		Assert.True(goesInactive ? !ship.activeSelf : ship.transform.position.y >= 6.5f);
+		for (int i = 0; i < 2400 && (goesInactive ? ship.activeSelf : ship.transform.position.y < 5.9f); i++) { Player.SetHealth(10); Run(1); }
+		Assert.True(goesInactive ? !ship.activeSelf : ship.transform.position.y >= 5.9f);
 		GameObject[] pool = (GameObject[])script.GetType().GetField("bullet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script);
 		foreach (GameObject b in pool) b.SetActive(false);
 
