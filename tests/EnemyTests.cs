@@ -59,7 +59,7 @@ public class EnemyTests : GameTest
 		GameObject prefab = Tagged("GameLogic").GetComponent<level_extra>().enemyShip[kind];
 		GameObject ship = (GameObject)Object.Instantiate(prefab, new Vector3(0, 5.5f, 0), Quaternion.identity);
 		MonoBehaviour script = ship.GetComponents<MonoBehaviour>()[0];
-		for (int i = 0; i < 2400 && (goesInactive ? ship.activeSelf : ship.transform.position.y < 5.9f); i++) { Player.SetHealth(10); Run(1); }
+		for (int i = 0; i < 2400 && (goesInactive ? ship.activeSelf : ship.transform.position.y < 5.9f); i++) RunAlive(1);
 		Assert.True(goesInactive ? !ship.activeSelf : ship.transform.position.y >= 5.9f);
 		GameObject[] pool = (GameObject[])script.GetType().GetField("bullet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(script);
 		foreach (GameObject b in pool) b.SetActive(false);
@@ -67,9 +67,9 @@ public class EnemyTests : GameTest
 		ship.SetActive(true);
 		script.GetType().GetMethod("Reset").Invoke(script, null);
 		ship.transform.position = new Vector3(0, 5.5f, 0);
-		for (int i = 0; i < 300 && !pool.Any(b => b.activeSelf); i++) { Player.SetHealth(10); Run(1); }
+		for (int i = 0; i < 300 && !pool.Any(b => b.activeSelf); i++) RunAlive(1);
 		Assert.Contains(pool, b => b.activeSelf && b.GetComponent<bullet>().GetBulletType() == firstType);
-		for (int i = 0; i < 120; i++) { Player.SetHealth(10); Run(1); }
+		RunAlive(120);
 		Assert.InRange(ship.transform.position.y, -5f, 4.5f);
 	}
 

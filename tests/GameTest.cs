@@ -27,6 +27,12 @@ public abstract class GameTest : IDisposable
 		for (int i = 0; i < frames; i++) Engine.RunFrame(1f / 60f, keys);
 	}
 
+	/// <summary>Runs frames with the player's health kept full, so no death clears the screen.</summary>
+	protected static void RunAlive(int frames)
+	{
+		for (int i = 0; i < frames; i++) { Player.SetHealth(10); Run(1); }
+	}
+
 	/// <summary>One frame holding the key, then one without it.</summary>
 	protected static void Press(KeyCode key)
 	{

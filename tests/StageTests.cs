@@ -91,7 +91,7 @@ public class StageTests : GameTest
 		Run(1);
 		TalkThrough(false);
 		SetHealthPct(boss, before);
-		for (int i = 0; i < 300; i++) { Player.SetHealth(10); Run(1); }
+		RunAlive(300);
 		SetHealthPct(boss, after);
 		Run(12);
 		bullet[] pool = ((GameObject[])boss.GetType().GetField("bullet", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(boss)).Select(b => b.GetComponent<bullet>()).ToArray();
@@ -99,8 +99,7 @@ public class StageTests : GameTest
 		Assert.Contains(cleared.Keys, b => b.GetBulletType() == clearedType && b.GetSpeed() != 0);
 		for (int i = 0; i < 120; i++)
 		{
-			Player.SetHealth(10);
-			Run(1);
+			RunAlive(1);
 			foreach (bullet reused in cleared.Keys.Where(b => b.gameObject.activeSelf).ToList()) cleared.Remove(reused);
 		}
 		Assert.All(cleared, c => Assert.Equal(c.Value, c.Key.GetSpeed()));
