@@ -170,7 +170,7 @@ public class boss_four : MonoBehaviour {
 							// set to 2.0 below, it no longer matches.
 							if(bullet[i].transform.localScale.x == 0.5f) {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 
 								bullet[i].transform.localScale = new Vector3(2.0f, 2.0f, 1.0f);
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
@@ -190,11 +190,11 @@ public class boss_four : MonoBehaviour {
 							// stops it bursting again while it keeps accelerating.
 							if(bullet[i].transform.localScale.x == 2.0f) {
 								bullet[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
 
 								for(int j = 0; j < 5; j++) {
-									SetBullet(bullet[i].transform.position, (float)Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
+									SetBullet(bullet[i].transform.position, Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
 								}
 
 								Instantiate(shipExplosion, bullet[i].transform.position, Quaternion.identity);
@@ -262,7 +262,7 @@ public class boss_four : MonoBehaviour {
 						if(bullet[i].transform.position.y < 2.0f) {
 							if(bullet[i].transform.localScale.x == 0.5f) {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 
 								bullet[i].transform.localScale = new Vector3(2.0f, 2.0f, 1.0f);
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
@@ -281,11 +281,11 @@ public class boss_four : MonoBehaviour {
 							if(bullet[i].transform.localScale.x == 2.0f) {
 								bullet[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
 
 								for(int j = 0; j < 3; j++) {
-									SetBullet(bullet[i].transform.position, (float)Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
+									SetBullet(bullet[i].transform.position, Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
 								}
 
 								Instantiate(shipExplosion, bullet[i].transform.position, Quaternion.identity);
@@ -347,10 +347,10 @@ public class boss_four : MonoBehaviour {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-1.0f, 0.0f));
 								bullet[i].transform.localScale = new Vector3(2.0f, 2.0f, 1.0f);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 
 								for(int j = 0; j < 5; j++) {
-									SetBullet(bullet[i].transform.position, (float)Random.Range(0, 360), Random.Range(-1.0f, 0.0f), 6, new Vector3(2.0f, 2.0f, 1.0f));
+									SetBullet(bullet[i].transform.position, Random.Range(0, 360), Random.Range(-1.0f, 0.0f), 6, new Vector3(2.0f, 2.0f, 1.0f));
 								}
 							}
 						}
@@ -417,7 +417,7 @@ public class boss_four : MonoBehaviour {
 						if(bullet[i].transform.position.y < 2.0f) {
 							if(bullet[i].transform.localScale.x == 0.5f) {
 								bullet[i].GetComponent<bullet>().SetBulletType(6);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 
 								bullet[i].transform.localScale = new Vector3(2.0f, 2.0f, 1.0f);
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
@@ -435,11 +435,11 @@ public class boss_four : MonoBehaviour {
 						if(bullet[i].GetComponent<bullet>().GetSpeed() > 4.0f) {
 							if(bullet[i].transform.localScale.x == 2.0f) {
 								bullet[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, (float)Random.Range(0, 360));
+								bullet[i].transform.localEulerAngles = new Vector3(0.0f, 0.0f, Random.Range(0, 360));
 								bullet[i].GetComponent<bullet>().SetSpeed(Random.Range(-2.0f, 1.0f));
 
 								for(int j = 0; j < 5; j++) {
-									SetBullet(bullet[i].transform.position, (float)Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
+									SetBullet(bullet[i].transform.position, Random.Range(0, 360), Random.Range(-2.0f, 1.0f), 6, new Vector3(1.0f, 1.0f, 1.0f));
 								}
 
 								Instantiate(shipExplosion, bullet[i].transform.position, Quaternion.identity);

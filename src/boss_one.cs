@@ -414,7 +414,7 @@ public class boss_one : MonoBehaviour {
 
 					if (num_temp >= 9) {
 						// About 1 hit in 10 spawns a hit effect; hit needs at least 3 entries.
-						Instantiate (hit[UnityEngine.Random.Range(0, 3)], myTransform.position + new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 1), Quaternion.identity);
+						Instantiate (hit[Random.Range(0, 3)], myTransform.position + new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 1), Quaternion.identity);
 					}
 				}
 			}

@@ -607,7 +607,7 @@ public class boss_six : MonoBehaviour {
 							// Mixed int and float modulo; with temp_value a whole number from 30
 							// down to 10 this is true every temp_value shots.
 							if (loopCount%temp_value == 0) {//Make an explosion after a shot is done
-								Vector3 explosionPos = new Vector3(4f*Mathf.Sin((float)(Random.Range(0, 100))), 4f*-Mathf.Cos((float)(Random.Range(0, 100))), 0f);//Determine its position
+								Vector3 explosionPos = new Vector3(4f*Mathf.Sin(Random.Range(0, 100)), 4f*-Mathf.Cos(Random.Range(0, 100)), 0f);//Determine its position
 								Instantiate(shockwave, explosionPos, Quaternion.identity);
 								Instantiate(shipExplosion, explosionPos, Quaternion.identity);
 								deathSoundSource.Play();
