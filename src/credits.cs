@@ -6,10 +6,6 @@ public class credits : MonoBehaviour {
 	public GUIText continueText;
 
 	void Start () {
-		// These values are read but not used here.
-		int beatWithoutDying = PlayerPrefs.GetInt("Beat Without Dying");
-		int beatExtra = PlayerPrefs.GetInt("Beat Extra");
-		
 		continueText.text = "Thank you for playing the demo!\n\nIf you enjoyed the first three\nlevels, feel free to purchase the full\ngame!\n\n\n\n"+
 							"Press Space to Continue!";
 	}

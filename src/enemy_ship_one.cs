@@ -275,7 +275,7 @@ public class enemy_ship_one : MonoBehaviour {
 
 					for(int i = 0; i < 3; i+=1)
 					{
-						GameObject spark = Instantiate(powerParticle, myTransform.position + new Vector3(Random.Range(-0.5f, 0.5f),Random.Range(-0.5f, 0.5f) , 0.0f), Quaternion.identity) as GameObject;
+						Instantiate(powerParticle, myTransform.position + new Vector3(Random.Range(-0.5f, 0.5f),Random.Range(-0.5f, 0.5f) , 0.0f), Quaternion.identity);
 					}
 					
 					gameObject.GetComponent<SpriteRenderer> ().enabled = false;
