@@ -25,7 +25,7 @@ public class enemy_ship_four : MonoBehaviour {
 	private bool pooledBullets;
 	private float deathCounter;
 	private int gameDifficulty;
-	private float temp_1;
+	private float ringAngle;
 	public AudioSource deathSound;
 	public AudioSource shootSound;
 	public AudioClip playerShootHit;
@@ -56,7 +56,7 @@ public class enemy_ship_four : MonoBehaviour {
 		lifeTimer = Random.Range (5, 10);
 		loopCount = 0;
 		health = 25;
-		temp_1 = 0;
+		ringAngle = 0;
 		movePos = new Vector3 (myTransform.position.x, myTransform.position.y - 3.0f, 0.0f);
 		isDead = false;
 		deathCounter = 3.0f;
@@ -116,7 +116,7 @@ public class enemy_ship_four : MonoBehaviour {
 							for(int g = 0; g < 4; g+=1)
 							{	
 
-								SetBullet(myTransform.position, temp_1 + g * 90, 0.0f, 7);
+								SetBullet(myTransform.position, ringAngle + g * 90, 0.0f, 7);
 							}
 						}
 
@@ -124,7 +124,7 @@ public class enemy_ship_four : MonoBehaviour {
 						{
 							for(int g = 0; g < 5; g+=1)
 							{	
-								SetBullet(myTransform.position, temp_1 + g * 72, 0.0f, 7);
+								SetBullet(myTransform.position, ringAngle + g * 72, 0.0f, 7);
 							}
 						}
 
@@ -132,7 +132,7 @@ public class enemy_ship_four : MonoBehaviour {
 						{
 							for(int g = 0; g < 6; g+=1)
 							{	
-								SetBullet(myTransform.position, temp_1 + g * 60, 0.0f, 7);
+								SetBullet(myTransform.position, ringAngle + g * 60, 0.0f, 7);
 							}
 						}
 
@@ -147,7 +147,7 @@ public class enemy_ship_four : MonoBehaviour {
 						}
 
 						// Rotates the next ring by 25 degrees so the volleys spiral.
-						temp_1 += 25;
+						ringAngle += 25;
 						loopCount += 1;
 					}
 
@@ -280,7 +280,7 @@ public class enemy_ship_four : MonoBehaviour {
 		deathCounter = 3.0f;
 		// Unlike Start, Reset sets health to 5. The level moves the ship after this call, so
 		// Update sets movePos from the new spot (phase -1).
-		temp_1 = 180.0f;
+		ringAngle = 180.0f;
 		lifeTimer = Random.Range (5, 10);
 		phase = -1;
 		gameObject.GetComponent<SpriteRenderer> ().enabled = true;

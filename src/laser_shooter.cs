@@ -13,7 +13,7 @@ public class laser_shooter : MonoBehaviour
 	private AudioSource laserSource;
 
 	private LineRenderer line;
-	private float laser_start;
+	private float laser_length;
 	private float laser_width;
 	// Use this for initialization
 	void Start ()
@@ -21,7 +21,7 @@ public class laser_shooter : MonoBehaviour
 		line = gameObject.GetComponent<LineRenderer>();
 		line.enabled = false;
 	
-		laser_start = 0;
+		laser_length = 0;
 		line.SetWidth(0,0);
 		laser_width = 0;
 
@@ -41,7 +41,7 @@ public class laser_shooter : MonoBehaviour
 		line = gameObject.GetComponent<LineRenderer>();
 		line.enabled = true;
 
-		laser_start = 0;
+		laser_length = 0;
 
 		// The loop runs until the LineRenderer is disabled elsewhere.
 		while(line.enabled)
@@ -61,7 +61,7 @@ public class laser_shooter : MonoBehaviour
 			RaycastHit hit;
 			// Casts only slightly past the current length, so the laser hits only what its visible
 			// tip has reached.
-			if(Physics.Raycast(ray,out hit, laser_start + 1))
+			if(Physics.Raycast(ray,out hit, laser_length + 1))
 			{
 				line.SetPosition (1,hit.point);
 
@@ -69,9 +69,9 @@ public class laser_shooter : MonoBehaviour
 				{
 					hit.transform.parent.GetComponent<player>().AddHealth (-1);
 
-					// Setting laser_start back to 0 makes the next miss play the sound and shot
+					// Setting laser_length back to 0 makes the next miss play the sound and shot
 					// effect again.
-					laser_start = 0;
+					laser_length = 0;
 					laser_width = 0;
 					
 					if (Random.Range(0,10) > 7)
@@ -82,16 +82,16 @@ public class laser_shooter : MonoBehaviour
 			}
 			else
 			{
-				if (laser_start == 0)
+				if (laser_length == 0)
 				{
 					laserSource.Play();
 					Instantiate(shotEffect, gameObject.transform.position, Quaternion.identity);
 				}
-				line.SetPosition(1,ray.GetPoint(laser_start));
-				if (laser_start < 50)
+				line.SetPosition(1,ray.GetPoint(laser_length));
+				if (laser_length < 50)
 				{
 					// Grows 5 units per second, up to about 50.
-					laser_start+=5*Time.deltaTime;
+					laser_length+=5*Time.deltaTime;
 				}
 			}
 			yield return null;

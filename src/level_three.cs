@@ -45,7 +45,7 @@ public class level_three : MonoBehaviour {
 
 	private int phase;
 	
-	private float temp_1;
+	private float background_target_speed;
 	private float background_timer;
 	void Start() {	
         timer = 60.0f;
@@ -91,7 +91,7 @@ public class level_three : MonoBehaviour {
 			shipTwo[a].SetActive(false);
 		}
 
-		temp_1 = 0.0f;
+		background_target_speed = 0.0f;
 		// Phase -1 waits for Space. The timer does not count down until the phase leaves -1.
 		phase = -1;
 		background_timer = 0.0f;
@@ -111,9 +111,9 @@ public class level_three : MonoBehaviour {
 			// For the first three seconds of waiting the background keeps its speed. After that it
 			// steps by -0.01 each frame until it passes -0.75.
 			if(background_timer > 3.0f) {
-				temp_1 = -0.75f;
+				background_target_speed = -0.75f;
 				
-				if(background1.GetComponent<background_scroll>().GetSpeed() >= temp_1) {
+				if(background1.GetComponent<background_scroll>().GetSpeed() >= background_target_speed) {
 					background1.GetComponent<background_scroll>().AddSpeed(-0.01f);
 					background2.GetComponent<background_scroll>().AddSpeed(-0.01f);
 				}
@@ -144,7 +144,7 @@ public class level_three : MonoBehaviour {
 						levelDesc.GetComponent<fade_guitext_in>().enabled = true;
 					}
 					
-					temp_1 = -0.75f;
+					background_target_speed = -0.75f;
 
 					phase = 0;
 					
@@ -154,10 +154,10 @@ public class level_three : MonoBehaviour {
 				}
 				break;
 			case 0:
-				// Phase 0 keeps speeding up the background until it reaches temp_1, and only then
-				// do timed waves begin. That means the first wave can start later than 55 seconds
-				// if this takes a while.
-				if(background1.GetComponent<background_scroll>().GetSpeed() >= temp_1) {
+				// Phase 0 keeps speeding up the background until it reaches background_target_speed,
+				// and only then do timed waves begin. That means the first wave can start later than
+				// 55 seconds if this takes a while.
+				if(background1.GetComponent<background_scroll>().GetSpeed() >= background_target_speed) {
 					background1.GetComponent<background_scroll>().AddSpeed(-0.01f);
 					background2.GetComponent<background_scroll>().AddSpeed(-0.01f);
 				}

@@ -534,8 +534,8 @@ public class player : MonoBehaviour
 		resetTimer = 5;
 		
 		// The shield is parented to the ship so it follows the player through the respawn.
-		GameObject player_hit_clear_effect_go = Instantiate(playerShield, myTransform.position, Quaternion.identity) as GameObject;
-		player_hit_clear_effect_go.transform.parent = myTransform;
+		GameObject player_shield_go = Instantiate(playerShield, myTransform.position, Quaternion.identity) as GameObject;
+		player_shield_go.transform.parent = myTransform;
 		
 		if (continueCount >= 0)
 		{
