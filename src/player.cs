@@ -114,7 +114,7 @@ public class player : MonoBehaviour
 		}
 		highScore = PlayerPrefs.GetInt("High Score");
 		// Set on every level: at 0 health Update restarts PlayerDeath each frame.
-		health = 10.0f;
+		health = maxHealth;
 		
 		//If not on the Main Intro...
 		if (Application.loadedLevel > 0)
@@ -162,9 +162,9 @@ public class player : MonoBehaviour
 		{
 			health = 0;	
 		}
-		if (health > 10)
+		if (health > maxHealth)
 		{
-			health = 10;	
+			health = maxHealth;	
 		}
 		
 		//Power Caps
@@ -172,9 +172,9 @@ public class player : MonoBehaviour
 		{
 			power = 0;	
 		}
-		if (power > 100)
+		if (power > maxPower)
 		{
-			power = 100;	
+			power = maxPower;	
 		}
 		
 		//Game Section
@@ -560,7 +560,7 @@ public class player : MonoBehaviour
 					Instantiate(clearScreenEffect, enemies[i].transform.position, Quaternion.identity);
 				}
 			}
-			health = 10;
+			health = maxHealth;
 			deathSound_as.Play();
 			
 			// Shakes for 75 frames, so the duration depends on the frame rate.
