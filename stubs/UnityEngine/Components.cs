@@ -16,9 +16,7 @@ namespace UnityEngine
 		public bool loop;
 		public float pitch = 1f;
 		public bool isPlaying;
-		public int playCount;
-		public void Play() { isPlaying = true; playCount++; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { isPlaying = true; }
 	}
 
 	public static class AudioListener
